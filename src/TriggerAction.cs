@@ -48,6 +48,8 @@ public class TriggerAction : MonoBehaviour {
 
 	void DoAction()
 	{
+		// A spawned piece's Create trigger can run before Start.
+		if(!gc){gc = FindObjectOfType<GameControl>();}
 		if(actionType == actionType.RevealRoom)
 		{
 			List<Room> roomsToReveal = new List<Room>();

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InfoPanel : MonoBehaviour
+{
+    public ModelInfo defendingModelInfo;
+}

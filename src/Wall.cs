@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Wall : MonoBehaviour
+{
+    public int direction;
+    public bool duplicateModel;
+}
