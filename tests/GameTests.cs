@@ -135,6 +135,23 @@ public class GameTests
     }
 
     [Fact]
+    public void EffectsMenuListsSpellItemAndFeatEffectsUnderTheirHeadings()
+    {
+        Play("GameControl SelectModel Hero");
+        Play("EffectsMenu ShowMenu");
+        EffectsMenu menu = Find<EffectsMenu>("EffectsMenu");
+        Assert.Equal("", menu.textField.text);
+        gc.CastSpell(hero.spellList[0]);
+        hero.currentItems[2].UseItem();
+        hero.AddFeatEffect(hero.feats[3]);
+        Play("EffectsMenu ShowMenu");
+        Assert.Equal("Spell Effects:\n\nFireball - A ball of fire strikes one enemy in sight.\n\n\n\nItem Effects:\n\nPotion - Drink to feel better.\n\n\n\n" +
+            "Feat Effects:\n\nFocus - The hero performs Focus.\\nOnce per game.\n\n\n\n", menu.textField.text);
+        Play("EffectsMenu HideMenu");
+        Assert.False(menu.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void WoundsAndTheirEffects()
     {
         Assert.Equal(WoundEffects.None, hero.AddWounds(0));
@@ -186,8 +203,9 @@ public class GameTests
     }
 
     [Fact]
-    public void FrameRateLabel()
+    public void FrameRateLabelIsAMovingAverage()
     {
+        Assert.Equal(new[] { "1.7 ms (600 fps)" }, GUI.labels);
         Frames(120);
         Assert.Equal(new[] { "16.7 ms (60 fps)" }, GUI.labels);
     }
