@@ -63,19 +63,21 @@ public static class Board
         itemPanel.itemImage = Picture("Image", itemPanel.transform);
         itemPanel.itemDescriptionText = Label("Description", itemPanel.transform);
         SpellPanel spellPanel = Add<SpellPanel>(Make("SpellPanel", prefabs));
-        Transform s = spellPanel.transform;
-        spellPanel.nameText = Label("Name", s);
-        spellPanel.rangeText = Label("Range", s);
-        spellPanel.magicSchoolText = Label("MagicSchool", s);
-        spellPanel.descriptionText = Label("Description", s);
-        spellPanel.lOSText = Label("LineOfSight", s);
-        spellPanel.frontArcText = Label("FrontArc", s);
-        spellPanel.LOSImageOn = Picture("LineOfSightOn", s);
-        spellPanel.LOSImageOff = Picture("LineOfSightOff", s);
-        spellPanel.MagicSchoolImage = Picture("MagicSchoolImage", s);
-        spellPanel.castSpellButton = Make("CastSpellButton", s);
-        spellPanel.castAttackSpellUsingPowerCrystalButton = Label("Text", Make("CastUsingCrystalButton", s).transform).transform.parent.gameObject;
-        spellPanel.reduceCoolDownButton = Label("Text", Make("ReduceCooldownButton", s).transform).transform.parent.gameObject;
+        Transform panel = spellPanel.transform;
+        spellPanel.nameText = Label("Name", panel);
+        spellPanel.rangeText = Label("Range", panel);
+        spellPanel.magicSchoolText = Label("MagicSchool", panel);
+        spellPanel.descriptionText = Label("Description", panel);
+        spellPanel.lOSText = Label("LineOfSight", panel);
+        spellPanel.frontArcText = Label("FrontArc", panel);
+        spellPanel.LOSImageOn = Picture("LineOfSightOn", panel);
+        spellPanel.LOSImageOff = Picture("LineOfSightOff", panel);
+        spellPanel.MagicSchoolImage = Picture("MagicSchoolImage", panel);
+        spellPanel.castSpellButton = Make("CastSpellButton", panel);
+        spellPanel.castAttackSpellUsingPowerCrystalButton = Make("CastUsingCrystalButton", panel);
+        Label("Text", spellPanel.castAttackSpellUsingPowerCrystalButton.transform);
+        spellPanel.reduceCoolDownButton = Make("ReduceCooldownButton", panel);
+        Label("Text", spellPanel.reduceCoolDownButton.transform);
 
         // Menus on the screen-wide canvas, hidden until shown.
         Transform canvas = Make("Canvas", null, Screen.width / 2, Screen.height / 2).transform;
@@ -174,15 +176,15 @@ public static class Board
             }
         }
 
-        GameObject Item(string name, ItemType itemType, string description, Transform parent)
+        Item Item(string name, ItemType itemType, string description, Transform parent)
         {
             Item item = Add<Item>(Make(name, parent));
             item.itemName = name;
             item.itemType = itemType;
             item.description = description;
-            return item.gameObject;
+            return item;
         }
-        GameObject Spell(string name, bool major, int cooldown, Transform parent)
+        Spell Spell(string name, bool major, int cooldown, Transform parent)
         {
             Spell spell = Add<Spell>(Make(name, parent));
             spell.spellName = name;
@@ -192,7 +194,7 @@ public static class Board
             spell.lineOfSightRequired = major;
             spell.magicSchool = major ? "Fire" : "Water";
             spell.spellDescription = major ? "A ball of fire strikes one enemy in sight." : "Heals one wound of a hero next to the caster.";
-            return spell.gameObject;
+            return spell;
         }
 
         Hero hero = Piece<Hero>("Hero", ModelPieceType.hero, hall.transform, tiles[(0, 0)]);
@@ -209,13 +211,13 @@ public static class Board
             feat.effectPrefab2 = searchEffect;
             hero.feats.Add(feat);
         }
-        hero.spellList.Add(Spell("Fireball", true, 2, hero.transform).GetComponent<Spell>());
-        hero.spellList.Add(Spell("Heal", false, 1, hero.transform).GetComponent<Spell>());
-        hero.currentItems.Add(Item("EnergyCrystal1", ItemType.EnergyCrystalPower1, "A crystal of power 1.", hero.transform).GetComponent<Item>());
-        hero.currentItems.Add(Item("EnergyCrystal3", ItemType.EnergyCrystalPower3, "A crystal of power 3.", hero.transform).GetComponent<Item>());
-        hero.currentItems.Add(Item("Potion", ItemType.None, "Drink to feel better.", hero.transform).GetComponent<Item>());
-        hero.startingItems = new[] { Item("Rope", ItemType.None, "Twenty feet of rope.", prefabs) };
-        hero.startingSpells = new[] { Spell("Frostbolt", true, 1, prefabs) };
+        hero.spellList.Add(Spell("Fireball", true, 2, hero.transform));
+        hero.spellList.Add(Spell("Heal", false, 1, hero.transform));
+        hero.currentItems.Add(Item("EnergyCrystal1", ItemType.EnergyCrystalPower1, "A crystal of power 1.", hero.transform));
+        hero.currentItems.Add(Item("EnergyCrystal3", ItemType.EnergyCrystalPower3, "A crystal of power 3.", hero.transform));
+        hero.currentItems.Add(Item("Potion", ItemType.None, "Drink to feel better.", hero.transform));
+        hero.startingItems = new[] { Item("Rope", ItemType.None, "Twenty feet of rope.", prefabs).gameObject };
+        hero.startingSpells = new[] { Spell("Frostbolt", true, 1, prefabs).gameObject };
 
         EnemyMinion goblin = Piece<EnemyMinion>("Goblin", ModelPieceType.enemy, hall.transform, tiles[(0, 1)]);
         goblin.combatDice = 2;
@@ -260,7 +262,7 @@ public static class Board
             Treasure(TreasureType.Nothing, "nothing", "The room is empty."),
         };
         treasureMenu.treasureCards[0].gold = 25;
-        treasureMenu.treasureCards[1].item = Item("GoldenIdol", ItemType.None, "Worth a fortune.", prefabs);
+        treasureMenu.treasureCards[1].item = Item("GoldenIdol", ItemType.None, "Worth a fortune.", prefabs).gameObject;
         return gc;
     }
 
