@@ -157,6 +157,8 @@ public class GameTests
         Assert.Equal(WoundEffects.None, hero.AddWounds(0));
         Assert.Equal(WoundEffects.None, hero.AddWounds(3));
         Assert.Equal(WoundEffects.Destroyed, hero.AddWounds(1));
+        goblin.AddWounds(0);
+        Frames(1);
         Assert.Equal(gc.currentMap.mapObjectivePrompt, gc.overlayMenu.objectiveText.text);
 
         ModelPiece altar = Find<ModelPiece>("Altar");

@@ -57,7 +57,7 @@ public static class Board
         featPanel.itemNameText = Label("Name", featPanel.transform);
         featPanel.itemImage = Picture("Image", featPanel.transform);
         featPanel.itemDescriptionText = Label("Description", featPanel.transform);
-        featPanel.useItemButton = Make("UseButton", featPanel.transform);
+        featPanel.useItemButton = Button("UseButton", featPanel.transform, "Use");
         ItemPanel itemPanel = Add<ItemPanel>(Make("ItemPanel", prefabs));
         itemPanel.itemNameText = Label("Name", itemPanel.transform);
         itemPanel.itemImage = Picture("Image", itemPanel.transform);
@@ -73,11 +73,9 @@ public static class Board
         spellPanel.LOSImageOn = Picture("LineOfSightOn", panel);
         spellPanel.LOSImageOff = Picture("LineOfSightOff", panel);
         spellPanel.MagicSchoolImage = Picture("MagicSchoolImage", panel);
-        spellPanel.castSpellButton = Make("CastSpellButton", panel);
-        spellPanel.castAttackSpellUsingPowerCrystalButton = Make("CastUsingCrystalButton", panel);
-        Label("Text", spellPanel.castAttackSpellUsingPowerCrystalButton.transform);
-        spellPanel.reduceCoolDownButton = Make("ReduceCooldownButton", panel);
-        Label("Text", spellPanel.reduceCoolDownButton.transform);
+        spellPanel.castSpellButton = Button("CastSpellButton", panel, "Cast Spell");
+        spellPanel.castAttackSpellUsingPowerCrystalButton = Button("CastUsingCrystalButton", panel, "");
+        spellPanel.reduceCoolDownButton = Button("ReduceCooldownButton", panel, "");
 
         // Menus on the screen-wide canvas, hidden until shown.
         Transform canvas = Make("Canvas", null, Screen.width / 2, Screen.height / 2).transform;
@@ -295,6 +293,13 @@ public static class Board
     }
 
     static Text Label(string name, Transform parent) => Add<Text>(Make(name, parent));
+
+    static GameObject Button(string name, Transform parent, string text)
+    {
+        GameObject button = Make(name, parent);
+        Label("Text", button.transform).text = text;
+        return button;
+    }
 
     static Image Picture(string name, Transform parent) => Add<Image>(Make(name, parent));
 
