@@ -36,12 +36,13 @@ public static class Program
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
+        float[] numbers = words.Skip(1).Select(word => float.TryParse(word, out float number) ? number : 0).ToArray();
         if (words[0] == "drag" && words.Length == 5)
         {
             Input.mouseHeld = true;
             for (int i = 0; i <= 10; i++)
             {
-                Input.mousePosition = Vector3.Lerp(new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0), new Vector3(float.Parse(words[3]), float.Parse(words[4]), 0), i / 10f);
+                Input.mousePosition = Vector3.Lerp(new Vector3(numbers[0], numbers[1], 0), new Vector3(numbers[2], numbers[3], 0), i / 10f);
                 Frames(FrameTime);
             }
             Input.mouseHeld = false;
@@ -50,7 +51,7 @@ public static class Program
         {
             for (int i = 0; i <= 11; i++)
             {
-                float distance = float.Parse(words[1]) + (float.Parse(words[2]) - float.Parse(words[1])) * Math.Min(i, 10) / 10f;
+                float distance = numbers[0] + (numbers[1] - numbers[0]) * Math.Min(i, 10) / 10f;
                 TouchPhase phase = i == 0 ? TouchPhase.Began : i == 11 ? TouchPhase.Ended : TouchPhase.Moved;
                 Input.touches = new[] { Finger(-distance / 2, phase), Finger(distance / 2, phase) };
                 Frames(FrameTime);
@@ -59,7 +60,7 @@ public static class Program
         }
         else if (words[0] == "wait" && words.Length == 2)
         {
-            Frames(float.Parse(words[1]));
+            Frames(numbers[0]);
         }
         else
         {
