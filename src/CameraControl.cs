@@ -127,16 +127,16 @@ public class CameraControl : MonoBehaviour
                     touchDistance = Vector2.Distance(Input.touches[1].position, Input.touches[0].position);
                }
 
-                // When one finger of a pinch lifts, the drag anchor resets to the remaining finger
-                // so panning carries on without a jump.
+                // When one finger of a pinch lifts, the drag anchor is cleared, so the remaining
+                // finger's ground point becomes the anchor and panning carries on without a jump.
                 if(Input.touches[1].phase == TouchPhase.Ended)
                 {
-                    firstMousePos = Input.touches[0].position;
+                    firstMousePos = Vector3.zero;
                 }
 
                 if (Input.touches[0].phase == TouchPhase.Ended)
                 {
-                    firstMousePos = Input.touches[1].position;
+                    firstMousePos = Vector3.zero;
                 }
             }
             else
@@ -174,7 +174,9 @@ public class CameraControl : MonoBehaviour
                         }
                     }
 
-                    if (!gc.disableInteractions)
+                    // With no anchor yet, the current point is not taken, so the frame does not pan
+                    // from a point left by an earlier drag.
+                    if (!gc.disableInteractions && firstMousePos != Vector3.zero)
                     {
                         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                         RaycastHit hit;

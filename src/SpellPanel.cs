@@ -73,11 +73,12 @@ public class SpellPanel : MonoBehaviour {
 		Item remcrystal = gc.selectedModelPiece.GetItemOfType(ItemType.EnergyCrystalPower1);
 		if(!remcrystal){remcrystal = gc.selectedModelPiece.GetItemOfType(ItemType.EnergyCrystalPower2);}
 		if(!remcrystal){remcrystal = gc.selectedModelPiece.GetItemOfType(ItemType.EnergyCrystalPower3);}
-		reduceCoolDownButton.SetActive(false);
+		reduceCoolDownButton.SetActive(spell.roundsToCooldown > 0 && remcrystal);
 		if(reduceCoolDownButton.activeInHierarchy && remcrystal)
 		{reduceCoolDownButton.transform.Find("Text").GetComponent<Text>().text = "Reduce Cooldown using " + remcrystal.itemName;}
 		
-		castAttackSpellUsingPowerCrystalButton.SetActive(false);
+		// Casting with a crystal is offered beside the cast button, when the spell may be cast.
+		castAttackSpellUsingPowerCrystalButton.SetActive(castSpellButton.activeSelf && crystal);
 		if(castAttackSpellUsingPowerCrystalButton.activeInHierarchy)
 		{
 			castAttackSpellUsingPowerCrystalButton.transform.Find("Text").GetComponent<Text>().text = "Cast Spell using " + crystal.itemName;

@@ -54,6 +54,10 @@ public class GameTests
     {
         for (int i = 0; i < 3; i++) Play("drag 1900 600 20 600");
         Assert.InRange(Vector3.Distance(Camera.main.transform.position, Vector3.zero), 18, 20);
+        // A drag off the ground, after an earlier drag, does not pan from that drag's last point.
+        Vector3 edge = Camera.main.transform.position;
+        Play("drag 1900 600 1800 600");
+        Assert.Equal(edge, Camera.main.transform.position);
         Play("pinch 10 1000");
         Assert.Equal(2, Camera.main.orthographicSize);
         Play("pinch 1000 10");
@@ -367,6 +371,7 @@ public class GameTests
         Assert.True(panel.LOSImageOn.gameObject.activeSelf);
         Assert.False(panel.LOSImageOff.gameObject.activeSelf);
         Assert.True(panel.castSpellButton.activeSelf);
+        Assert.Equal("Cast Spell using EnergyCrystal3", panel.castAttackSpellUsingPowerCrystalButton.GetComponentsInChildren<UnityEngine.UI.Text>().Single().text);
 
         Play("SpellPanel CastSpell");
         Spell fireball = hero.spellList[0];
@@ -376,6 +381,8 @@ public class GameTests
         Play("CardPanel#8 ShowCard");
         panel = Object.FindObjectOfType<SpellPanel>();
         Assert.False(panel.castSpellButton.activeSelf);
+        Assert.False(panel.castAttackSpellUsingPowerCrystalButton.activeSelf);
+        Assert.Equal("Reduce Cooldown using EnergyCrystal1", panel.reduceCoolDownButton.GetComponentsInChildren<UnityEngine.UI.Text>().Single().text);
         Assert.Equal(180, panel.transform.localRotation.eulerAngles.z, 3);
     }
 
