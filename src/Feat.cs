@@ -232,8 +232,8 @@ public class Feat : MonoBehaviour
                 {
                     // The upper bound is exclusive, so the roll is 1 to 6: a 1 in 6 chance of one
                     // wound. The trap is removed either way.
-                    int roleResult = UnityEngine.Random.Range(1, 7);
-                    if (roleResult == 6)
+                    int rollResult = UnityEngine.Random.Range(1, 7);
+                    if (rollResult == 6)
                     {
                         gc.overlayMenu.AddGameLogText(GetModel().modelName + " springs the trap and takes 1 wound!");
                         gc.ProcessCombatEffect(GetModel().AddWounds(1), GetModel());

@@ -22,7 +22,7 @@ public class FeatsMenu : MonoBehaviour
 
     }
 
-    void DrawFeats(List<Feat> itemList)
+    void DrawFeats(List<Feat> featList)
     {
         // Destroy is deferred to the end of the frame, so the old panels are still children while
         // the new ones are added.
@@ -33,12 +33,12 @@ public class FeatsMenu : MonoBehaviour
 
         float width = featPanelPrefab.GetComponent<RectTransform>().sizeDelta.x;
         // The content is one panel wide per feat, e.g. 3 feats with 200-wide panels give 600.
-        contentRect.sizeDelta = new Vector2(itemList.Count * width, contentRect.sizeDelta.y);
+        contentRect.sizeDelta = new Vector2(featList.Count * width, contentRect.sizeDelta.y);
 
         // The content starts shifted left by one panel width.
         contentRect.anchoredPosition = new Vector2(-width, contentRect.anchoredPosition.y);
 
-        foreach (Feat feat in itemList)
+        foreach (Feat feat in featList)
         {
             GameObject newFeatPanel = Instantiate(featPanelPrefab, contentRect.transform);
             FeatPanel featPanelControl = newFeatPanel.GetComponent<FeatPanel>();
