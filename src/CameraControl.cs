@@ -55,11 +55,6 @@ public class CameraControl : MonoBehaviour
                 Vector3 vectorBetweenModels_1to2 = gc.selectedModelPiece.transform.position - gc.defendingModelPiece.transform.position;
                 Vector3 moveToPosition = gc.defendingModelPiece.transform.position + (vectorBetweenModels_1to2 / 2) + positionOffset;
 
-                // orientTowardsModel works out the same midpoint from the other side. It is not
-                // used below.
-                Vector3 vectorBetweenModels_2to1 = (gc.defendingModelPiece.transform.position - gc.selectedModelPiece.transform.position) / 2f;
-                Vector3 orientTowardsModel = vectorBetweenModels_2to1 + gc.selectedModelPiece.transform.position;
-
                 if (!LeanTween.isTweening(gameObject))
                 {
                     LeanTween.move(gameObject, moveToPosition, 1f).setEase(LeanTweenType.easeInOutSine);

@@ -215,7 +215,7 @@ public class Feat : MonoBehaviour
                     GameObject effect = Instantiate(effectPrefab2, floorTile.transform);
                     Destroy(effect, 3f);
                 }
-                Treasure newTreasure = gc.treasureMenu.ShowMenu(GetModel());
+                gc.treasureMenu.ShowMenu(GetModel());
 
                 // Only a first search draws treasure. A repeat search still gets the shared
                 // effect, sound and animation below.
